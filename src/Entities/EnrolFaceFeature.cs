@@ -1,0 +1,33 @@
+using System.ServiceModel;
+using AlraTo.UMXClient.Logging;
+using AlraTo.UMXClient.Errors;
+
+namespace AlraTo.UMXClient.Entities
+{
+    /// <summary>
+    /// Holds face feature bytes used for enrolment; the constructor stores them through the
+    /// property without copying.
+    /// </summary>
+    public class EnrolFaceFeature
+    {
+        byte[] _faceFeature24bitBmpByteArray;
+
+        public EnrolFaceFeature(byte[] faceFeature)
+        {
+            this.FaceFeature = faceFeature;
+        }
+
+        public byte[] FaceFeature
+        {
+            get
+            {
+                return _faceFeature24bitBmpByteArray;
+            }
+
+            set
+            {
+                _faceFeature24bitBmpByteArray = value;
+            }
+        }
+    }
+}
