@@ -126,6 +126,7 @@ namespace AlraTo.UMXClient
                                 // upload succeeded or not.
                                 e.Result = true;
                             }
+                            DoneStatusEvent(_uploadCompletedEventArgs);
                             return;
                         }
 

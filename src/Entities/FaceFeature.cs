@@ -1,6 +1,4 @@
 using System.ServiceModel;
-using AlraTo.UMXClient.Logging;
-using AlraTo.UMXClient.Errors;
 
 namespace AlraTo.UMXClient.Entities
 {

@@ -7,7 +7,7 @@ namespace AlraTo.UMXClient.Entities
     /// One face and iris capture result, holding the eye and face images plus the measured geometry
     /// for each side.
     /// </summary>
-    public class FaceIrisCapture
+    public partial class FaceIrisCapture
     {
         /// <summary>
         /// Images are stored by reference; this class neither copies nor disposes them.

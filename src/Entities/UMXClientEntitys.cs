@@ -27,7 +27,7 @@ namespace AlraTo.UMXClient.Entities
     /// <summary>
     /// 臉部虹膜影像結構
     /// </summary>
-    public class FaceIrisCapture
+    public partial class FaceIrisCapture
     {
 
         public PreviewImageResult Result { get; set; }

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using System.ServiceModel;
-using UMXServiceAPI;
 
 namespace AlraTo.UMXClient.Operations
 {

@@ -55,4 +55,51 @@ namespace AlraTo.UMXClient.Packets
 			set { _curDoorStatus = value; }
 		}
 	}
+
+	/// <summary>
+	/// One config value on the wire; only the slot that matches the requested type is read.
+	/// </summary>
+	[DataContract]
+	internal class ConfigData
+	{
+		private string _title;
+		private string _valString;
+		private int _valInt;
+		private float _valFloat;
+		private bool _valBool;
+		[DataMember(Name = "title")]
+		public string title
+		{
+			get { return _title; }
+			set { _title = value; }
+		}
+
+		[DataMember(Name = "val_string")]
+		public string valString
+		{
+			get { return _valString; }
+			set { _valString = value; }
+		}
+
+		[DataMember(Name = "val_int")]
+		public int valInt
+		{
+			get { return _valInt; }
+			set { _valInt = value; }
+		}
+
+		[DataMember(Name = "val_float")]
+		public float valFloat
+		{
+			get { return _valFloat; }
+			set { _valFloat = value; }
+		}
+
+		[DataMember(Name = "val_bool")]
+		public bool valBool
+		{
+			get { return _valBool; }
+			set { _valBool = value; }
+		}
+	}
 } 

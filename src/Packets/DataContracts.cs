@@ -104,4 +104,61 @@ namespace AlraTo.UMXClient.Packets
         [DataMember(Name = "access_allowed")]
         public bool AccessAllowed { set; get; }
     }
+
+    /// <summary>
+    /// Wire form of a Face; the enrolment feature travels as Base64.
+    /// </summary>
+    [DataContract()]
+    class FaceData
+    {
+        [DataMember(Name = "face_uid")]
+        public string FaceUID { set; get; }
+
+        [DataMember(Name = "sub_id")]
+        public int SubId { set; get; }
+
+        [DataMember(Name = "face_eye_width")]
+        public int FaceEyeWidth { set; get; }
+
+        [DataMember(Name = "face_feature_size")]
+        public long FaceFeatureSize { set; get; }
+
+        [DataMember(Name = "face_frontal_score")]
+        public float FaceFrontalScore { set; get; }
+
+        [DataMember(Name = "face_left_eye_x")]
+        public int FaceLeftEyeX { set; get; }
+
+        [DataMember(Name = "face_right_eye_x")]
+        public int FaceRightEyeX { set; get; }
+
+        [DataMember(Name = "face_roll")]
+        public float FaceRoll { set; get; }
+
+        [DataMember(Name = "face_score")]
+        public float FaceScore { set; get; }
+
+        [DataMember(Name = "face_LED_state")]
+        public int FaceLEDState { set; get; }
+
+        [DataMember(Name = "face_feature")]
+        public string FaceFeature { set; get; }
+    }
+
+    [DataContract()]
+    class SubjectRecordVersionData
+    {
+        [DataMember(Name = "record_version")]
+        public int RecordVersion { set; get; }
+    }
+
+    /// <summary>
+    /// UUID of the subject that already holds the template; empty when there is none.
+    /// </summary>
+    [DataContract()]
+    class DupUUIDResponse
+    {
+        [DataMember(Name = "dup_uuid")]
+        public string DupUUID { set; get; }
+    }
 }
