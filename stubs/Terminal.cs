@@ -200,6 +200,8 @@ namespace AlraTo.UMXTerminal
             context.Response.StatusCode = status;
             byte[] bytes = Encoding.UTF8.GetBytes(reply == null ? "" : _json.Serialize(reply));
             context.Response.ContentType = "application/json";
+            // Each request gets its own connection, so none is left open when the terminal stops.
+            context.Response.KeepAlive = false;
             context.Response.ContentLength64 = bytes.Length;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();

@@ -12,7 +12,7 @@ namespace AlraTo.UMXClient.Tests
         [Fact]
         public void ConnectTakesTheLockUntilDisconnect()
         {
-            Assert.True(_client.Connect());
+            Assert.True(Connect(true, true));
             Assert.True(_client.IsConnected());
 
             Client other = new Client(_address, Serial, true);
@@ -44,7 +44,7 @@ namespace AlraTo.UMXClient.Tests
         public void HeartBeatsKeepSlaveModePastTheTimeout()
         {
             WriteSetting("slave_mode_timeout", "1000");
-            Assert.True(_client.Connect(false, false, true));
+            Assert.True(Connect(false, false, true));
             _client.SetMode(Client.UMXMode.Slave);
             Thread.Sleep(2000);
             Assert.Equal(Client.UMXMode.Slave, _client.GetMode());
@@ -54,7 +54,7 @@ namespace AlraTo.UMXClient.Tests
             WriteSetting("heart_beat_period", "4000");
             try
             {
-                Assert.True(_client.Connect(false, false, true));
+                Assert.True(Connect(false, false, true));
                 _client.SetMode(Client.UMXMode.Slave);
                 Thread.Sleep(1500);
                 Client other = new Client(_address, Serial, true);
@@ -71,7 +71,7 @@ namespace AlraTo.UMXClient.Tests
         [Fact]
         public void SetModeThenGetMode()
         {
-            Assert.True(_client.Connect(false, false));
+            Assert.True(Connect());
             foreach (Client.UMXMode mode in new[] { Client.UMXMode.Slave, Client.UMXMode.Enrol, Client.UMXMode.Recog })
             {
                 Assert.True(_client.SetMode(mode));
@@ -82,7 +82,7 @@ namespace AlraTo.UMXClient.Tests
         [Fact]
         public void DeviceVersionClockRebootAndPowerOff()
         {
-            Assert.True(_client.Connect(false, false));
+            Assert.True(Connect());
             Assert.Equal("UMX stand-in 1.0", _client.GetVersion());
             Assert.Equal(0, _client.GetRecordVersion());
 
@@ -103,7 +103,7 @@ namespace AlraTo.UMXClient.Tests
         [Fact]
         public void ConfigValuesOfEachType()
         {
-            Assert.True(_client.Connect(false, false));
+            Assert.True(Connect());
 
             _client.SetConfigString("test.string", "text");
             _client.SetConfigInt("test.int", 42);

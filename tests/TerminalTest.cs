@@ -49,6 +49,17 @@ namespace AlraTo.UMXClient.Tests
             File.WriteAllText(Path.GetDirectoryName(typeof(Client).Assembly.Location) + "\\" + name, value);
         }
 
+        /// <summary>
+        /// Connects with the test's synchronization context cleared: xunit waits for every
+        /// operation started under its context before Dispose, and the client's background
+        /// workers run until Disconnect.
+        /// </summary>
+        protected bool Connect(bool matchPolling = false, bool doorPolling = false, bool heartBeatOn = false)
+        {
+            SynchronizationContext.SetSynchronizationContext(null);
+            return _client.Connect(matchPolling, doorPolling, heartBeatOn);
+        }
+
         protected static void WaitUntil(Func<bool> condition, int milliseconds = 5000)
         {
             DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
