@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -57,7 +59,27 @@ namespace AlraTo.UMXClient.Tests
         protected bool Connect(bool matchPolling = false, bool doorPolling = false, bool heartBeatOn = false)
         {
             SynchronizationContext.SetSynchronizationContext(null);
-            return _client.Connect(matchPolling, doorPolling, heartBeatOn);
+            bool connected = _client.Connect(matchPolling, doorPolling, heartBeatOn);
+            // The match monitor first takes the newest log as its baseline and clears old match
+            // data; what the terminal records before that is never reported.
+            if (matchPolling) Thread.Sleep(1000);
+            return connected;
+        }
+
+        /// <summary>
+        /// Puts eye and face images in the stand-in's camera folder.
+        /// </summary>
+        protected void WriteCameraImages()
+        {
+            string[] names = { "left_eye.bmp", "right_eye.bmp", "face.bmp" };
+            for (int i = 0; i < names.Length; i++)
+            {
+                using (Bitmap bitmap = new Bitmap(16, 8))
+                {
+                    for (int x = 0; x < 16; x++) bitmap.SetPixel(x, i, Color.FromArgb(40 * i + 60, 8 * x, 100));
+                    bitmap.Save(Path.Combine(_cameraFolder, names[i]), ImageFormat.Bmp);
+                }
+            }
         }
 
         protected static void WaitUntil(Func<bool> condition, int milliseconds = 5000)
