@@ -104,7 +104,7 @@ namespace AlraTo.UMXClient
                                 file=_configOperations.SendLastDataForForceUpdateFW(Convert.ToBase64String(inputFile),readBufferSize.ToString(),totalFileSizeStr).file;
                         }
 
-                        incSendSize = incSendSize + REST_UPLOAD_BUFFER_SIZE;
+                        incSendSize = incSendSize + readBufferSize;
                         // Progress is an integer percent. For a 2,000,000-byte file the divisor is
                         // 20000, so the first chunk reports 786432 / 20000 = 39.
                         int progress = incSendSize / (totalFileSize / 100);
