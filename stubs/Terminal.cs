@@ -399,7 +399,7 @@ namespace AlraTo.UMXTerminal
         private object BiometricData(string method, string[] path, System.Collections.Specialized.NameValueCollection query, Dictionary<string, object> item)
         {
             string what = path.Length > 2 ? path[2] : "";
-            if (method == "GET" && (what == "" || what == "ver1"))
+            if (method == "GET" && what == "")
             {
                 if (_capturing && !_captureRecorded && (DateTime.Now - _captureStarted).TotalMilliseconds > 300)
                 {
