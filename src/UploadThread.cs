@@ -68,9 +68,10 @@ namespace AlraTo.UMXClient
                         {
                             break;
                         }
-                        // A chunk shorter than the full size is the final one. It is sent with the
-                        // total file size, and its reply decides the outcome.
-                        if ((totalFileSize - incSendSize) >= REST_UPLOAD_BUFFER_SIZE)
+                        // The chunk that reaches the end of the file is the final one, also when it
+                        // is a full chunk. It is sent with the total file size, and its reply
+                        // decides the outcome.
+                        if ((totalFileSize - incSendSize) > REST_UPLOAD_BUFFER_SIZE)
                         {
                             readBufferSize = REST_UPLOAD_BUFFER_SIZE;
                         }

@@ -143,6 +143,18 @@ namespace AlraTo.UMXClient.Tests
             Assert.Equal(100, progress);
             Assert.Equal(100, highest);
             Assert.Equal(firmware, _terminal.Firmware);
+
+            // A file of exactly two chunks ends with a full chunk; the worker reuses the path.
+            firmware = new byte[786432 * 2];
+            new Random(8).NextBytes(firmware);
+            File.WriteAllBytes(path, firmware);
+            completed = done = null;
+            _client.UploadFW(path, false);
+            WaitUntil(() => completed != null, 30000);
+
+            Assert.Equal("Success", completed);
+            Assert.Equal("Success", done);
+            Assert.Equal(firmware, _terminal.Firmware);
         }
     }
 }
