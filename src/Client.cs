@@ -399,13 +399,9 @@ namespace AlraTo.UMXClient
                 // file starts.
                 configOperations.UploadFW(forceUpdate);
 
-                // Filename and Forceupgrade are set only when the worker is first created, so
-                // later calls reuse the first call's filename and flag.
                 if (_uploadThread == null)
                 {
                     _uploadThread = new UploadThread(new ConfigOperations(_emaLockingConnection));
-                    _uploadThread.Filename = filename;
-                    _uploadThread.Forceupgrade = forceUpdate;
 
                     _uploadThread.WorkerSupportsCancellation = true;
                     _uploadThread.RunWorkerCompleted += _uploadThread_RunWorkerCompleted;
@@ -413,6 +409,11 @@ namespace AlraTo.UMXClient
                     _uploadThread.DoneStatusEvent += _uploadThread_DoneStatusEvent;
                     _uploadThread.TimeOutEvent += _uploadThread_TimeOutEvent;
                 }
+
+                // Filename and Forceupgrade are copied into the worker on every call, so each
+                // upload sends its own file.
+                _uploadThread.Filename = filename;
+                _uploadThread.Forceupgrade = forceUpdate;
 
                 _uploadThread.RunWorkerAsync();
             }
@@ -1517,9 +1518,10 @@ namespace AlraTo.UMXClient
         {
             lock (thisLock)
             {
+                Bitmap bmp = null;
                 try
                 {
-                    Bitmap bmp = new Bitmap(Width, Height, System.Drawing.Imaging.PixelFormat.Format8bppIndexed);
+                    bmp = new Bitmap(Width, Height, System.Drawing.Imaging.PixelFormat.Format8bppIndexed);
                     System.Drawing.Imaging.BitmapData bmpData =
                         bmp.LockBits(new Rectangle(0, 0, Width, Height),
                                      System.Drawing.Imaging.ImageLockMode.WriteOnly,
@@ -1553,7 +1555,8 @@ namespace AlraTo.UMXClient
                 catch
                 {
                     // Any failure, such as a short array or a bad size, returns null instead of
-                    // throwing, so callers must check for null.
+                    // throwing, so callers must check for null. The half-made bitmap is released.
+                    if (bmp != null) bmp.Dispose();
                     return null;
                 }
             }
@@ -1564,9 +1567,10 @@ namespace AlraTo.UMXClient
         {
             lock (thisLock)
             {
+                Bitmap bmp = null;
                 try
                 {
-                    Bitmap bmp = new Bitmap(Width, Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+                    bmp = new Bitmap(Width, Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
                     System.Drawing.Imaging.BitmapData bmpData = bmp.LockBits(new Rectangle(0, 0, Width, Height),
                                     System.Drawing.Imaging.ImageLockMode.WriteOnly, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
                     byte* Im = (byte*)bmpData.Scan0.ToPointer();
@@ -1588,6 +1592,7 @@ namespace AlraTo.UMXClient
                 }
                 catch
                 {
+                    if (bmp != null) bmp.Dispose();
                     return null;
                 }
             }

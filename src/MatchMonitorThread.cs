@@ -140,23 +140,18 @@ namespace AlraTo.UMXClient
                     foundMatchDataEventArgs.UUID = matchData.UUID;
                     foundMatchDataEventArgs.LogId = matchData.LogId;
                     // EACH IMAGE BLOCK RUNS ONLY WHEN ITS STRING IS PRESENT. OTHERWISE THE
-                    // MATCHING PROPERTIES KEEP THEIR DEFAULTS.
+                    // MATCHING PROPERTIES KEEP THEIR DEFAULTS. THE STREAM BEHIND EACH IMAGE STAYS
+                    // OPEN, AS AN IMAGE NEEDS IT FOR ITS WHOLE LIFE.
                     if (matchData.LeftEye != null && matchData.LeftEye.Length > 0)
                     {
                         foundMatchDataEventArgs.LeftEye8bitBmpByteArray = System.Convert.FromBase64String(matchData.LeftEye);
-                        using (MemoryStream ms = new MemoryStream(System.Convert.FromBase64String(matchData.LeftEye)))
-                        {
-                            foundMatchDataEventArgs.LeftEye = System.Drawing.Image.FromStream(ms);
-                        }
+                        foundMatchDataEventArgs.LeftEye = System.Drawing.Image.FromStream(new MemoryStream(System.Convert.FromBase64String(matchData.LeftEye)));
                         foundMatchDataEventArgs.LeftEyeImageQualityMetrics = new ImageQualityMetrics(matchData.LeftEyeUsableIrisArea, matchData.LeftEyeQualityScore, matchData.LeftEyeQualityOk);
                     }
                     if (matchData.RightEye != null && matchData.RightEye.Length > 0)
                     {
                         foundMatchDataEventArgs.RightEye8bitBmpByteArray = System.Convert.FromBase64String(matchData.RightEye);
-                        using (MemoryStream ms = new MemoryStream(System.Convert.FromBase64String(matchData.RightEye)))
-                        {
-                            foundMatchDataEventArgs.RightEye = System.Drawing.Image.FromStream(ms);
-                        }
+                        foundMatchDataEventArgs.RightEye = System.Drawing.Image.FromStream(new MemoryStream(System.Convert.FromBase64String(matchData.RightEye)));
                         foundMatchDataEventArgs.RightEyeImageQualityMetrics = new ImageQualityMetrics(matchData.RightEyeUsableIrisArea, matchData.RightEyeQualityScore, matchData.RightEyeQualityOk);
                     }
                     // ALWAYS BUILT, EVEN WITHOUT TEMPLATES. A MISSING EYE GIVES A NULL HALF
@@ -164,49 +159,34 @@ namespace AlraTo.UMXClient
                     foundMatchDataEventArgs.IrisTemplate = CreateIrisTemplate(matchData.LeftEyeIrisTemplate, matchData.RightEyeIrisTemplate);
                     if (matchData.IrisOffFace != null && matchData.IrisOffFace.Length > 0)
                     {
-                        foundMatchDataEventArgs.IrisOffFace24bitBmpByteArray = null;
-                        using (MemoryStream ms = new MemoryStream(System.Convert.FromBase64String(matchData.IrisOffFace)))
-                        {
-                            foundMatchDataEventArgs.IrisOffFace = System.Drawing.Image.FromStream(ms);
-                        }
+                        foundMatchDataEventArgs.IrisOffFace24bitBmpByteArray = System.Convert.FromBase64String(matchData.IrisOffFace);
+                        foundMatchDataEventArgs.IrisOffFace = System.Drawing.Image.FromStream(new MemoryStream(System.Convert.FromBase64String(matchData.IrisOffFace)));
                     }
                     if (matchData.FarOffFace != null && matchData.FarOffFace.Length > 0)
                     {
                         foundMatchDataEventArgs.FarOffFace24bitBmpByteArray = System.Convert.FromBase64String(matchData.FarOffFace);
-                        using (MemoryStream ms = new MemoryStream(System.Convert.FromBase64String(matchData.FarOffFace)))
-                        {
-                            foundMatchDataEventArgs.FarOffFace = System.Drawing.Image.FromStream(ms);
-                        }
+                        foundMatchDataEventArgs.FarOffFace = System.Drawing.Image.FromStream(new MemoryStream(System.Convert.FromBase64String(matchData.FarOffFace)));
                         foundMatchDataEventArgs.FarOffFaceFeatureInfo = new FaceFeatureInfo(matchData.FarOffFaceEyeWidth, matchData.FarOffFaceFeatureSize, matchData.FarOffFaceFrontalFaceScore, matchData.FarOffFaceLeftEyeX, matchData.FarOffFaceRightEyeX, matchData.FarOffFaceRoll, matchData.FarOffFaceScore, matchData.FarOffFaceLEDState);
                         foundMatchDataEventArgs.FarOffFaceFeature = CreateFaceFeature(matchData.FarOffFaceFeature);
                     }
                     if (matchData.FarOnFace != null && matchData.FarOnFace.Length > 0)
                     {
                         foundMatchDataEventArgs.FarOnFace8bitBmpByteArray = System.Convert.FromBase64String(matchData.FarOnFace);
-                        using (MemoryStream ms = new MemoryStream(System.Convert.FromBase64String(matchData.FarOnFace)))
-                        {
-                            foundMatchDataEventArgs.FarOnFace = System.Drawing.Image.FromStream(ms);
-                        }
+                        foundMatchDataEventArgs.FarOnFace = System.Drawing.Image.FromStream(new MemoryStream(System.Convert.FromBase64String(matchData.FarOnFace)));
                         foundMatchDataEventArgs.FarOnFaceFeatureInfo = new FaceFeatureInfo(matchData.FarOnFaceEyeWidth, matchData.FarOnFaceFeatureSize, matchData.FarOnFaceFrontalFaceScore, matchData.FarOnFaceLeftEyeX, matchData.FarOnFaceRightEyeX, matchData.FarOnFaceRoll, matchData.FarOnFaceScore, matchData.FarOnFaceLEDState);
                         foundMatchDataEventArgs.FarOnFaceFeature = CreateFaceFeature(matchData.FarOnFaceFeature);
                     }
                     if (matchData.NearOffFace != null && matchData.NearOffFace.Length > 0)
                     {
                         foundMatchDataEventArgs.NearOffFace24bitBmpByteArray = System.Convert.FromBase64String(matchData.NearOffFace);
-                        using (MemoryStream ms = new MemoryStream(System.Convert.FromBase64String(matchData.NearOffFace)))
-                        {
-                            foundMatchDataEventArgs.NearOffFace = System.Drawing.Image.FromStream(ms);
-                        }
+                        foundMatchDataEventArgs.NearOffFace = System.Drawing.Image.FromStream(new MemoryStream(System.Convert.FromBase64String(matchData.NearOffFace)));
                         foundMatchDataEventArgs.NearOffFaceFeatureInfo = new FaceFeatureInfo(matchData.NearOffFaceEyeWidth, matchData.NearOffFaceFeatureSize, matchData.NearOffFaceFrontalFaceScore, matchData.NearOffFaceLeftEyeX, matchData.NearOffFaceRightEyeX, matchData.NearOffFaceRoll, matchData.NearOffFaceScore, matchData.NearOffFaceLEDState);
                         foundMatchDataEventArgs.NearOffFaceFeature = CreateFaceFeature(matchData.NearOffFaceFeature);
                     }
                     if (matchData.NearOnFace != null && matchData.NearOnFace.Length > 0)
                     {
                         foundMatchDataEventArgs.NearOnFace8bitBmpByteArray = System.Convert.FromBase64String(matchData.NearOnFace);
-                        using (MemoryStream ms = new MemoryStream(System.Convert.FromBase64String(matchData.NearOnFace)))
-                        {
-                            foundMatchDataEventArgs.NearOnFace = System.Drawing.Image.FromStream(ms);
-                        }
+                        foundMatchDataEventArgs.NearOnFace = System.Drawing.Image.FromStream(new MemoryStream(System.Convert.FromBase64String(matchData.NearOnFace)));
                         foundMatchDataEventArgs.NearOnFaceFeatureInfo = new FaceFeatureInfo(matchData.NearOnFaceEyeWidth, matchData.NearOnFaceFeatureSize, matchData.NearOnFaceFrontalFaceScore, matchData.NearOnFaceLeftEyeX, matchData.NearOnFaceRightEyeX, matchData.NearOnFaceRoll, matchData.NearOnFaceScore, matchData.NearOnFaceLEDState);
                         foundMatchDataEventArgs.NearOnFaceFeature = CreateFaceFeature(matchData.NearOnFaceFeature);
                     }

@@ -84,7 +84,9 @@ namespace AlraTo.UMXClient
                         //read from rawdata
                         int sendBytes = fileStream.Read(inputFile, 0, readBufferSize);
 
-                        if (sendBytes <= 0)
+                        // Only a chunk before the final one is read again; an empty file is sent
+                        // as an empty final chunk.
+                        if (sendBytes <= 0 && requestComplete)
                         {
                             continue;
                         }
@@ -106,9 +108,9 @@ namespace AlraTo.UMXClient
                         }
 
                         incSendSize = incSendSize + readBufferSize;
-                        // Progress is an integer percent. For a 2,000,000-byte file the divisor is
-                        // 20000, so the first chunk reports 786432 / 20000 = 39.
-                        int progress = incSendSize / (totalFileSize / 100);
+                        // Progress is an integer percent, 100 for an empty file. For a 2,000,000-byte
+                        // file the first chunk reports 786432 * 100 / 2000000 = 39.
+                        int progress = totalFileSize > 0 ? (int)((long)incSendSize * 100 / totalFileSize) : 100;
                         ProgressStatusEvent(progress);
                         if (requestComplete == false)
                         {

@@ -389,6 +389,7 @@ namespace AlraTo.UMXTerminal
             }
             if (face != null)
             {
+                record["iris_off_face"] = Base64(face);
                 record["far_off_face"] = Base64(face);
                 record["far_off_face_feature"] = Template(face);
                 record["far_off_face_feature_size"] = 32;

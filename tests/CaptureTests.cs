@@ -144,17 +144,28 @@ namespace AlraTo.UMXClient.Tests
             Assert.Equal(100, highest);
             Assert.Equal(firmware, _terminal.Firmware);
 
-            // A file of exactly two chunks ends with a full chunk; the worker reuses the path.
+            // A file of exactly two chunks ends with a full chunk; a later call sends its own file.
             firmware = new byte[786432 * 2];
             new Random(8).NextBytes(firmware);
+            path = Path.Combine(_cameraFolder, "firmware2.bin");
             File.WriteAllBytes(path, firmware);
             completed = done = null;
-            _client.UploadFW(path, false);
+            _client.UploadFW(path, true);
             WaitUntil(() => completed != null, 30000);
 
             Assert.Equal("Success", completed);
             Assert.Equal("Success", done);
             Assert.Equal(firmware, _terminal.Firmware);
+
+            // An empty file is sent as an empty final chunk, and the upload ends.
+            path = Path.Combine(_cameraFolder, "empty.bin");
+            File.WriteAllBytes(path, new byte[0]);
+            completed = done = null;
+            _client.UploadFW(path, false);
+            WaitUntil(() => completed != null, 5000);
+
+            Assert.Equal("Success", completed);
+            Assert.Empty(_terminal.Firmware);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using AlraTo.UMXClient.Entities;
 using AlraTo.UMXClient.Events;
@@ -74,6 +75,7 @@ namespace AlraTo.UMXClient.Tests
             Assert.NotNull(data.LeftEye);
             Assert.NotNull(data.RightEye);
             Assert.NotNull(data.FarOffFace);
+            Assert.Equal(File.ReadAllBytes(Path.Combine(_cameraFolder, "face.bmp")), data.IrisOffFace24bitBmpByteArray);
             Assert.Equal(16, data.LeftEye.Width);
             Assert.True(data.LeftEyeImageQualityMetrics.QualityScore > 0);
             Assert.NotNull(_client.GetLatestLogs(1)[0].MatchedFaceImage);

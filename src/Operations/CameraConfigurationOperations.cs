@@ -35,13 +35,10 @@ namespace AlraTo.UMXClient.Operations {
             return data;
         }
 
-        /// <summary>
-        /// Unlike the other calls, this one does not call CheckConnection first.
-        /// </summary>
         public UMXControlResponse GetCameraTestData() {
             UMXControlResponse data = null;
 
-            
+            CheckConnection();
 
             try {
                 data = _emaLockingConnection.Client.GetCameraTestData(_emaLockingConnection.Lock);
