@@ -34,14 +34,14 @@ namespace AlraTo.UMXClient
             Int32 sleepTime = 10;
             // Counts 10 ms sleeps between reader polls: 50 / 10 = 5 ticks, so the reader is asked
             // about every 50 ms.
-            Int32 quarterViolationTime=50/sleepTime;
+            Int32 pollTicks = 50 / sleepTime;
             Int32 timeOutFlag = 0;
 
             while (!worker.CancellationPending)
             {
-                if (--quarterViolationTime == 0)
+                if (--pollTicks == 0)
                 {
-                    quarterViolationTime = 50 / sleepTime;
+                    pollTicks = 50 / sleepTime;
                     string card = _controlOperations.GetCard();
 
                     // An empty string means no card yet; polling continues.

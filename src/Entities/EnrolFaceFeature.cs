@@ -8,7 +8,7 @@ namespace AlraTo.UMXClient.Entities
     /// </summary>
     public class EnrolFaceFeature
     {
-        byte[] _faceFeature24bitBmpByteArray;
+        byte[] _faceFeature;
 
         public EnrolFaceFeature(byte[] faceFeature)
         {
@@ -19,12 +19,12 @@ namespace AlraTo.UMXClient.Entities
         {
             get
             {
-                return _faceFeature24bitBmpByteArray;
+                return _faceFeature;
             }
 
             set
             {
-                _faceFeature24bitBmpByteArray = value;
+                _faceFeature = value;
             }
         }
     }

@@ -5,22 +5,19 @@ namespace AlraTo.UMXClient.Packets
 	[DataContract]
 	class CameraControlResponse
 	{
-		/// <summary>
-		/// Wire keys, not the backing field names, decide which value fills each property.
-		/// </summary>
-		bool status;
+		bool success;
 		[DataMember(Name = "success")]
 		internal bool Success
 		{
-			get { return status; }
-			set { status = value; }
+			get { return success; }
+			set { success = value; }
 		}
-		string success;
+		string status;
 		[DataMember(Name = "status")]
 		internal string Status
 		{
-			get { return success; }
-			set { success = value; }
+			get { return status; }
+			set { status = value; }
 		}
 	}
 }
