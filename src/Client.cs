@@ -780,9 +780,6 @@ namespace AlraTo.UMXClient
         {
             if (CardReadTimedOut != null)
             {
-                // Note that controlOperations is never used here; StopReadCard builds its own.
-                ControlOperations controlOperations = new ControlOperations(_emaLockingConnection);
-
                 StopReadCard();
 
                 CardReadTimedOut();

@@ -218,7 +218,7 @@ namespace AlraTo.UMXClient
                     // AND LOGUID BECOMES 9. THE REVERSE CHANGES THE LIST IN PLACE, WHICH MATTERS
                     // IF THE LIST IS REUSED AFTER A FAILED FETCH.
                     latestLogs.Reverse();
-                    foreach (Entities.Log log in latestLogs.GetRange(0, latestLogs.Count))
+                    foreach (Entities.Log log in latestLogs)
                     {
                         if (log.LogUID > logUID)
                         {

@@ -46,8 +46,6 @@ namespace AlraTo.UMXClient
         private void _backgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             BackgroundWorker bw = sender as BackgroundWorker;
-            TimeSpan timeout = TimeSpan.FromSeconds(180);
-            Stopwatch stopwatch = Stopwatch.StartNew();
             FileInfo fileInfo = new FileInfo(_filename);
             int totalFileSize = fileInfo.Exists ? (int) fileInfo.Length : 0;//total bytes need to send
             string totalFileSizeStr = fileInfo.Exists ? fileInfo.Length.ToString() : "0";
@@ -55,7 +53,6 @@ namespace AlraTo.UMXClient
             {
                 using (FileStream fileStream = System.IO.File.OpenRead(_filename))
                 {
-                    UTF8Encoding encoding = new UTF8Encoding(true);
                     int incSendSize = 0;
                     bool requestComplete = true;
                     int readBufferSize = REST_UPLOAD_BUFFER_SIZE;
