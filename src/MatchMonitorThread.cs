@@ -121,11 +121,9 @@ namespace AlraTo.UMXClient
             int pollingPeriod = int.Parse(pollingPeriodString);
 
             //CHECK IF THE WORKER HAS BEEN CANCELED
-            while (!(worker.CancellationPending))
+            while (!worker.CancellationPending)
             {
-                
-                
-                CommonCollectionResponse <MatchData> matchDatas = _matchOperations.GetMatchData();
+                CommonCollectionResponse<MatchData> matchDatas = _matchOperations.GetMatchData();
                 // ONLY THE FIRST ITEM IS REPORTED ON EACH PASS.
                 if (matchDatas != null && matchDatas.Items != null && matchDatas.Items.Length > 0)
                 {
@@ -207,11 +205,9 @@ namespace AlraTo.UMXClient
                     Console.WriteLine(e1.Message);
                 }
 
-	// THE LIST IS TAKEN AS NEWEST FIRST, SO ONLY THE FIRST ENTRY IS COMPARED TO DECIDE WHETHER
-	// ANYTHING IS NEW.
-	if(latestLogs != null     
-                
-                && latestLogs.Count > 0 && latestLogs[0].LogUID > logUID)
+                // THE LIST IS TAKEN AS NEWEST FIRST, SO ONLY THE FIRST ENTRY IS COMPARED TO DECIDE
+                // WHETHER ANYTHING IS NEW.
+                if (latestLogs != null && latestLogs.Count > 0 && latestLogs[0].LogUID > logUID)
                 {
                     // REVERSE TO OLDEST FIRST SO EVENTS ARE RAISED IN ORDER AND LOGUID ENDS AT THE
                     // NEWEST. EXAMPLE: BASELINE 5 AND ENTRIES 9, 8, 7 GIVE EVENTS FOR 7, 8 AND 9,
