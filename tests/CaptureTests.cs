@@ -8,7 +8,7 @@ using Xunit;
 namespace AlraTo.UMXClient.Tests
 {
     /// <summary>
-    /// Jobs 14 to 17: capture, card reading, images and files, firmware upload.
+    /// Capture, card reading, images and files, firmware upload.
     /// </summary>
     public class CaptureTests : TerminalTest
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace AlraTo.UMXClient.Tests
 {
     /// <summary>
-    /// Jobs 11 to 13: logs, match template and manual recognition.
+    /// Logs, match template and manual recognition.
     /// </summary>
     public class MatchTests : TerminalTest
     {

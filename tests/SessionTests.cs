@@ -5,7 +5,7 @@ using Xunit;
 namespace AlraTo.UMXClient.Tests
 {
     /// <summary>
-    /// Jobs 1 to 5: session, heartbeat, mode, device and config values.
+    /// Session, heartbeat, mode, device and config values.
     /// </summary>
     public class SessionTests : TerminalTest
     {

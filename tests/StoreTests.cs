@@ -8,7 +8,7 @@ using Xunit;
 namespace AlraTo.UMXClient.Tests
 {
     /// <summary>
-    /// Jobs 6 to 10: door, user info, APB, faces and subjects.
+    /// Door, user info, APB, faces and subjects.
     /// </summary>
     public class StoreTests : TerminalTest
     {
